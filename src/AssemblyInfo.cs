@@ -1,0 +1,13 @@
+using System.Reflection;using System.Runtime.InteropServices;
+[assembly: AssemblyCompany("SolsaDex")]
+[assembly: AssemblyConfiguration("")]
+[assembly: AssemblyCopyright("")]
+[assembly: AssemblyDescription("")]
+[assembly: AssemblyFileVersion("1.0.0.0")]
+[assembly: AssemblyInformationalVersion("1.0.0")]
+[assembly: AssemblyProduct("SolsaDex")]
+[assembly: AssemblyTitle("SolsaDex")]
+[assembly: AssemblyTrademark("")]
+[assembly: Guid("1c89495c-67d7-4fb4-8319-ba190a259a85")]
+[assembly: AssemblyVersion("1.0.0.0")]
+[assembly: ComVisible(false)]
