@@ -71,7 +71,7 @@ namespace SolsaDex
 
         //NAMES
 
-        public string NAME_FILE_OPTIONS = "TALRIVEX_Settings.xml";
+        public string NAME_FILE_OPTIONS = "RBGD_Settings.xml";
         public string NAME_FILE_ZIP = "SolsaDex.zip";
         public string NAME_FILE_APP = "";
 
@@ -3019,7 +3019,7 @@ namespace SolsaDex
                         BDownload_App.Visibility = Visibility.Hidden;
                     }));
 
-                    System.Windows.Forms.MessageBox.Show("Загрузка окончена!" + Environment.NewLine + "Сейчас приложение будет закрыто!" + Environment.NewLine + "Появится новое \"RusByPellaTia_NEW.exe\", запустите его!");
+                    System.Windows.Forms.MessageBox.Show("Загрузка окончена!" + Environment.NewLine + "Сейчас приложение будет закрыто!" + Environment.NewLine + "Появится новое \"" + System.Windows.Forms.Application.ProductName + "_NEW.exe\", запустите его!");
                     Environment.Exit(0);
                     System.Windows.Forms.Application.Exit();
                 }
