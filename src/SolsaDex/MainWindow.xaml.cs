@@ -2043,7 +2043,7 @@ namespace SolsaDex
                 }));   
             }
 
-            if (STATUS_BACKUP_SA == 0 || STATUS_BACKUP_LVL == 0 || STATUS_BACKUP_OTHR == 0 || STATUS_BACKUP_SA == 1 || STATUS_BACKUP_LVL == 1 || STATUS_BACKUP_OTHR == 1)
+            if (STATUS_INSTALL_RUS != 0 && (STATUS_BACKUP_SA == 0 || STATUS_BACKUP_LVL == 0 || STATUS_BACKUP_OTHR == 0 || STATUS_BACKUP_SA == 1 || STATUS_BACKUP_LVL == 1 || STATUS_BACKUP_OTHR == 1))
             {
                 unzip = new Thread(UNZIP);
                 unzip.Start();
@@ -3054,6 +3054,7 @@ namespace SolsaDex
 
             if (Backup_Result == System.Windows.Forms.DialogResult.Yes)
             {
+                STATUS_INSTALL_RUS = 0;
                 STATUS_BACKUP_SA = 2;
                 STATUS_BACKUP_LVL = 2;
                 STATUS_BACKUP_OTHR = 2;
