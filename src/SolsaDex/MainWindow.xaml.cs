@@ -285,7 +285,7 @@ namespace SolsaDex
                 Thread.Sleep(1500);
                 WebRequest wrGETURL;
                 wrGETURL = WebRequest.Create(HTTP_LINK_INFO_REQUEST);
-                WebResponse wrResponse = wrGETURL.GetResponse();
+                using WebResponse wrResponse = wrGETURL.GetResponse();
 
                 Stream objStream;
                 objStream = wrResponse.GetResponseStream();
@@ -1314,6 +1314,7 @@ namespace SolsaDex
         {
             try
             {
+                STATUS_OFFLIE_INSTALL_ZIP = false;
                 WebClient wc = new WebClient();
                 wc.DownloadFileCompleted += Completed_RUSZIP;
                 wc.DownloadProgressChanged += ProgressChanged_RUSZIP;
@@ -1527,8 +1528,9 @@ namespace SolsaDex
         void Completed_RUSZIP(object sender, AsyncCompletedEventArgs e)
         {
             SW_ZIP.Reset();
+            ((WebClient)sender).Dispose();
 
-            if (e.Cancelled)
+            if (e.Cancelled || e.Error != null)
             {
                 TBLog.Dispatcher.BeginInvoke((Action)(() =>
                 {
@@ -1536,7 +1538,15 @@ namespace SolsaDex
                 }));
 
                 File.Delete(PATH_ZIP);
-                
+
+                Dialog_Error(e.Error?.Message);
+
+                this.Dispatcher.BeginInvoke((Action)(() =>
+                {
+                    TBLog.Clear();
+                    ITEM_FORM_DISABLED();
+                    MAIN();
+                }));
             }
             else
             {
@@ -1638,6 +1648,7 @@ namespace SolsaDex
                                     ITEM_FORM_DISABLED();
                                     MAIN();
                                 }));
+                                return;
                             }
                             catch (Exception exk)
                             {
@@ -1654,6 +1665,7 @@ namespace SolsaDex
                                     ITEM_FORM_DISABLED();
                                     MAIN();
                                 }));
+                                return;
                             }
                         }
                         else
@@ -1692,6 +1704,7 @@ namespace SolsaDex
                                     ITEM_FORM_DISABLED();
                                     MAIN();
                                 }));
+                                return;
                             }
                             catch (Exception exk)
                             {
@@ -1708,6 +1721,7 @@ namespace SolsaDex
                                     ITEM_FORM_DISABLED();
                                     MAIN();
                                 }));
+                                return;
                             }
                         }
                     }
@@ -1797,6 +1811,7 @@ namespace SolsaDex
                                     ITEM_FORM_DISABLED();
                                     MAIN();
                                 }));
+                                return;
                             }
                             catch (Exception exk)
                             {
@@ -1813,6 +1828,7 @@ namespace SolsaDex
                                     ITEM_FORM_DISABLED();
                                     MAIN();
                                 }));
+                                return;
                             }
                         }
                         else
@@ -1851,6 +1867,7 @@ namespace SolsaDex
                                     ITEM_FORM_DISABLED();
                                     MAIN();
                                 }));
+                                return;
                             }
                             catch (Exception exk)
                             {
@@ -1867,6 +1884,7 @@ namespace SolsaDex
                                     ITEM_FORM_DISABLED();
                                     MAIN();
                                 }));
+                                return;
                             }
                         }
                     }
@@ -1955,6 +1973,7 @@ namespace SolsaDex
                                     ITEM_FORM_DISABLED();
                                     MAIN();
                                 }));
+                                return;
                             }
                             catch (Exception exk)
                             {
@@ -1971,6 +1990,7 @@ namespace SolsaDex
                                     ITEM_FORM_DISABLED();
                                     MAIN();
                                 }));
+                                return;
                             }
                         }
                         else
@@ -2009,6 +2029,7 @@ namespace SolsaDex
                                     ITEM_FORM_DISABLED();
                                     MAIN();
                                 }));
+                                return;
                             }
                             catch (Exception exk)
                             {
@@ -2025,6 +2046,7 @@ namespace SolsaDex
                                     ITEM_FORM_DISABLED();
                                     MAIN();
                                 }));
+                                return;
                             }
                         }
                     }
@@ -2137,7 +2159,7 @@ namespace SolsaDex
                     }
 
                     foreach (FileInfo file in di.GetFiles())
-                        file.CopyTo(PATH_GAME + @"\", true);
+                        file.CopyTo(PATH_GAME + @"\" + file.Name, true);
 
                     if (Directory.Exists(PATH_GAME + @"\mysummercar_Data\Unity_Assets_Files"))
                     {
@@ -2231,8 +2253,6 @@ namespace SolsaDex
 
                     if (File.Exists(PATH_GAME + @"\mysummercar_Data\" + backuplevel))
                     {
-                        File.Delete(Text_Level_Destination);
-
                         try
                         {
                             TBLog.Dispatcher.BeginInvoke((Action)(() =>
@@ -2241,7 +2261,7 @@ namespace SolsaDex
                                 TBLog.AppendText(Environment.NewLine + " - [Русифицирую]");
                             }));
 
-                            File.Copy(Text_Level_Source, Text_Level_Destination);
+                            File.Copy(Text_Level_Source, Text_Level_Destination, true);
                         }
                         catch (IOException copyError)
                         {
@@ -2259,6 +2279,7 @@ namespace SolsaDex
                                 ITEM_FORM_DISABLED();
                                 MAIN();
                             }));
+                            return;
                         }
                         catch (Exception exk)
                         {
@@ -2275,6 +2296,7 @@ namespace SolsaDex
                                 ITEM_FORM_DISABLED();
                                 MAIN();
                             }));
+                            return;
                         }
 
                     }
@@ -2360,8 +2382,6 @@ namespace SolsaDex
 
                     if (File.Exists(PATH_GAME + @"\mysummercar_Data\" + backuplevel))
                     {
-                        File.Delete(Text_Level_Destination);
-
                         try
                         {
                             TBLog.Dispatcher.BeginInvoke((Action)(() =>
@@ -2370,7 +2390,7 @@ namespace SolsaDex
                                 TBLog.AppendText(Environment.NewLine + " - [Русифицирую]");
                             }));
 
-                            File.Copy(Text_Level_Source, Text_Level_Destination);
+                            File.Copy(Text_Level_Source, Text_Level_Destination, true);
                         }
                         catch (IOException copyError)
                         {
@@ -2388,6 +2408,7 @@ namespace SolsaDex
                                 ITEM_FORM_DISABLED();
                                 MAIN();
                             }));
+                            return;
                         }
                         catch (Exception exk)
                         {
@@ -2405,6 +2426,7 @@ namespace SolsaDex
                                 ITEM_FORM_DISABLED();
                                 MAIN();
                             }));
+                            return;
                         }
 
                     }
@@ -2497,11 +2519,12 @@ namespace SolsaDex
             ProcessStartInfo cmdstart = cmdsi;
             if (File.Exists(cmdstart.FileName))
             {
-                Process cmdprocess = new Process();
+                using Process cmdprocess = new Process();
                 cmdprocess.StartInfo = cmdstart;
                 cmdprocess.StartInfo.UseShellExecute = false;
                 cmdprocess.StartInfo.RedirectStandardOutput = true;
                 cmdprocess.Start();
+                cmdprocess.StandardOutput.ReadToEnd();
                 cmdprocess.WaitForExit();
             }
 
@@ -2554,6 +2577,7 @@ namespace SolsaDex
                             ITEM_FORM_DISABLED();
                             MAIN();
                         }));
+                        return;
                     }
                     catch (Exception exm)
                     {
@@ -2570,6 +2594,7 @@ namespace SolsaDex
                             ITEM_FORM_DISABLED();
                             MAIN();
                         }));
+                        return;
                     }
 
                 }
@@ -2629,6 +2654,7 @@ namespace SolsaDex
                             ITEM_FORM_DISABLED();
                             MAIN();
                         }));
+                        return;
                     }
                     catch (Exception exm)
                     {
@@ -2645,6 +2671,7 @@ namespace SolsaDex
                             ITEM_FORM_DISABLED();
                             MAIN();
                         }));
+                        return;
                     }
 
                 }
@@ -2704,6 +2731,7 @@ namespace SolsaDex
                             ITEM_FORM_DISABLED();
                             MAIN();
                         }));
+                        return;
                     }
                     catch (Exception exm)
                     {
@@ -2720,6 +2748,7 @@ namespace SolsaDex
                             ITEM_FORM_DISABLED();
                             MAIN();
                         }));
+                        return;
                     }
                 }
                 else
@@ -2756,7 +2785,7 @@ namespace SolsaDex
             {
                 if(File.Exists(Directory.GetCurrentDirectory() + @"\" + System.Windows.Forms.Application.ProductName + "_NEW.exe"))
                 {
-                    File.Delete(Directory.GetCurrentDirectory() + @"\" + NAME_FILE_APP + "_NEW.exe");
+                    File.Delete(Directory.GetCurrentDirectory() + @"\" + System.Windows.Forms.Application.ProductName + "_NEW.exe");
                     PATH_APP = Directory.GetCurrentDirectory() + @"\" + System.Windows.Forms.Application.ProductName + "_NEW.exe";
                 }
                 else
@@ -2990,8 +3019,9 @@ namespace SolsaDex
         void Completed_APP(object sender, AsyncCompletedEventArgs e)
         {
             SW_EXE.Reset();
+            ((WebClient)sender).Dispose();
 
-            if (e.Cancelled)
+            if (e.Cancelled || e.Error != null)
             {
                 TBLog.Dispatcher.BeginInvoke((Action)(() =>
                 {

@@ -13,10 +13,10 @@ public class Props {public PropsFields Fields;
 public Props() {Fields = new PropsFields();}
 public void WriteXml(){
 XmlSerializer serial = new XmlSerializer(typeof(PropsFields));
-TextWriter Text = new StreamWriter(Fields.XMLFileName);serial.Serialize(Text, Fields);Text.Close();
+using TextWriter Text = new StreamWriter(Fields.XMLFileName);serial.Serialize(Text, Fields);Text.Close();
 }
 public void ReadXml(){
 if (File.Exists(Fields.XMLFileName)) {
 // If the file's root element isn't PropsFields, Deserialize throws rather than returning null.
-XmlSerializer Serial = new XmlSerializer(typeof(PropsFields));TextReader Text = new StreamReader(Fields.XMLFileName);Fields = Serial.Deserialize(Text)as PropsFields;Text.Close();}
+XmlSerializer Serial = new XmlSerializer(typeof(PropsFields));using TextReader Text = new StreamReader(Fields.XMLFileName);Fields = Serial.Deserialize(Text)as PropsFields;Text.Close();}
 }}}
