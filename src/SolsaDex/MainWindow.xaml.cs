@@ -121,7 +121,7 @@ namespace SolsaDex
         public int STATUS_BACKUP_LVL = 0;
         public int STATUS_BACKUP_OTHR = 0;
         public int STATUS_ERROR_INFO = 0;
-        public Boolean STATUS_OFFLIE_INSTALL_ZIP = false;
+        public Boolean STATUS_OFFLINE_INSTALL_ZIP = false;
 
         //ПРОЧЕ
 
@@ -1314,7 +1314,7 @@ namespace SolsaDex
         {
             try
             {
-                STATUS_OFFLIE_INSTALL_ZIP = false;
+                STATUS_OFFLINE_INSTALL_ZIP = false;
                 WebClient wc = new WebClient();
                 wc.DownloadFileCompleted += Completed_RUSZIP;
                 wc.DownloadProgressChanged += ProgressChanged_RUSZIP;
@@ -2097,7 +2097,7 @@ namespace SolsaDex
                     foreach (DirectoryInfo subDirectory in di.GetDirectories())
                         subDirectory.Delete(true);
 
-                    if (STATUS_OFFLIE_INSTALL_ZIP)
+                    if (STATUS_OFFLINE_INSTALL_ZIP)
                     {
                         ZipFile.ExtractToDirectory(PATH_ZIP_MENU, PATH_GAME + @"\RBGD");
                     }
@@ -2149,7 +2149,7 @@ namespace SolsaDex
 
                     DirectoryInfo di = Directory.CreateDirectory(PATH_GAME + @"\RBGD");
 
-                    if (STATUS_OFFLIE_INSTALL_ZIP)
+                    if (STATUS_OFFLINE_INSTALL_ZIP)
                     {
                         ZipFile.ExtractToDirectory(PATH_ZIP_MENU, PATH_GAME + @"\RBGD");
                     }
@@ -2458,7 +2458,7 @@ namespace SolsaDex
                 File.Delete(PATH_GAME + @"\mysummercar_Data\UnityEX.exe");
             }
 
-            if (STATUS_OFFLIE_INSTALL_ZIP)
+            if (STATUS_OFFLINE_INSTALL_ZIP)
             {
                 
                 if (File.Exists(PATH_ZIP_MENU))
@@ -2474,7 +2474,7 @@ namespace SolsaDex
                 }
             }
 
-            STATUS_OFFLIE_INSTALL_ZIP = false;
+            STATUS_OFFLINE_INSTALL_ZIP = false;
             VERSION_RUS = Convert.ToDouble(TXT_TEXT_VERSIONRUS);
             STATUS_RUS = 1;
             props.Fields.STATUSRUS = STATUS_RUS;
@@ -3169,7 +3169,7 @@ namespace SolsaDex
             STATUS_BACKUP_LVL = 0;
             STATUS_BACKUP_OTHR = 0;
             STATUS_ERROR_INFO = 0;
-            STATUS_OFFLIE_INSTALL_ZIP = false;
+            STATUS_OFFLINE_INSTALL_ZIP = false;
 
             VERSION_RUS = 0;
 
@@ -3398,7 +3398,7 @@ namespace SolsaDex
                         }));
 
                         PATH_ZIP_MENU = DialogPathZip_OFD.FileName;
-                        STATUS_OFFLIE_INSTALL_ZIP = true;
+                        STATUS_OFFLINE_INSTALL_ZIP = true;
                         STATUS_INSTALL_RUS = OfflineInstallResult;
 
                         backup_sharedassets  = new Thread(BACKUP_SHAREDASSETS);
