@@ -1932,9 +1932,9 @@ namespace SolsaDex
                     if (File.Exists(PATH_GAME + backupother))
                     {
                         String Source = PATH_GAME + backupother;
-                        String Destination = PATH_GAME + backupother.Replace(backupother, backupother.Substring(0, backupother.Length - 4) + "_BACKUP" + backupother.Substring(backupother.Length - 4, 4));
+                        String Destination = PATH_GAME + backupother.Substring(0, backupother.Length - 4) + "_BACKUP" + backupother.Substring(backupother.Length - 4, 4);
 
-                        if (File.Exists(PATH_GAME + backupother.Replace(backupother, backupother.Substring(0, backupother.Length - 4) + "_BACKUP" + backupother.Substring(backupother.Length - 4, 4))))
+                        if (File.Exists(PATH_GAME + backupother.Substring(0, backupother.Length - 4) + "_BACKUP" + backupother.Substring(backupother.Length - 4, 4)))
                         {
                             try
                             {
@@ -2516,11 +2516,10 @@ namespace SolsaDex
             cmdsi.FileName = PATH_GAME + @"\mysummercar_Data\UnityEX.exe";
             cmdsi.WorkingDirectory = PATH_GAME + @"\mysummercar_Data\";
             cmdsi.Arguments = "import \"" + sharedAssetsNUMBER.Replace("\"", "") + "\"";
-            ProcessStartInfo cmdstart = cmdsi;
-            if (File.Exists(cmdstart.FileName))
+            if (File.Exists(cmdsi.FileName))
             {
                 using Process cmdprocess = new Process();
-                cmdprocess.StartInfo = cmdstart;
+                cmdprocess.StartInfo = cmdsi;
                 cmdprocess.StartInfo.UseShellExecute = false;
                 cmdprocess.StartInfo.RedirectStandardOutput = true;
                 cmdprocess.Start();
@@ -2696,10 +2695,10 @@ namespace SolsaDex
 
             foreach (string backupother in Other_Mass)
             {
-                if (File.Exists(PATH_GAME + backupother.Replace(backupother, backupother.Substring(0, backupother.Length - 4) + "_BACKUP" + backupother.Substring(backupother.Length - 4, 4))))
+                if (File.Exists(PATH_GAME + backupother.Substring(0, backupother.Length - 4) + "_BACKUP" + backupother.Substring(backupother.Length - 4, 4)))
                 {
                     String FileForDelete = PATH_GAME + backupother;
-                    String Source = PATH_GAME + backupother.Replace(backupother, backupother.Substring(0, backupother.Length - 4) + "_BACKUP" + backupother.Substring(backupother.Length - 4, 4));
+                    String Source = PATH_GAME + backupother.Substring(0, backupother.Length - 4) + "_BACKUP" + backupother.Substring(backupother.Length - 4, 4);
                     String Destination = PATH_GAME + backupother;
 
                     try
