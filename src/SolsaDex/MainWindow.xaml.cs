@@ -3425,12 +3425,12 @@ namespace SolsaDex
             dzm.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 
 
-            System.Windows.Forms.Label loz = new System.Windows.Forms.Label() { Left = 23, Top = 10, Text = "Выберите что именно вы хотите русифицировать!" };
+            System.Windows.Forms.Label labelChooseRUS = new System.Windows.Forms.Label() { Left = 23, Top = 10, Text = "Выберите что именно вы хотите русифицировать!" };
             System.Windows.Forms.Button buttonAllRUS = new System.Windows.Forms.Button() { Left = 10, Top = 40, Text = "[ТЕКСТУРЫ+ТЕКСТ]" };
             System.Windows.Forms.Button buttonTexturesRUS = new System.Windows.Forms.Button() { Left = 140, Top = 40, Text = "[ТЕКСТУРЫ]" };
             System.Windows.Forms.Button buttonTextRUS = new System.Windows.Forms.Button() { Left = 226, Top = 40, Text = "[ТЕКСТ]" };
 
-            loz.AutoSize = true;
+            labelChooseRUS.AutoSize = true;
             buttonAllRUS.AutoSize = true;
             buttonTexturesRUS.AutoSize = true;
             buttonTextRUS.AutoSize = true;
@@ -3444,7 +3444,7 @@ namespace SolsaDex
             dzm.Controls.Add(buttonAllRUS);
             dzm.Controls.Add(buttonTexturesRUS);
             dzm.Controls.Add(buttonTextRUS);
-            dzm.Controls.Add(loz);
+            dzm.Controls.Add(labelChooseRUS);
             dzm.ShowDialog();
 
             return click;
